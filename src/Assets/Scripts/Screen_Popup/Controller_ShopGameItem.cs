@@ -1,0 +1,8 @@
+using System.Timers;
+using UnityEngine;
+
+public class Controller_ShopGameItem : Controller
+{
+    public Controller_ShopGameItem()
+    { }
+}

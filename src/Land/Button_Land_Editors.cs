@@ -1,0 +1,6 @@
+using UnityEngine;
+
+[AddComponentMenu("Land/Button_Land_Editors")]
+public class Button_Land_Editors : MonoBehaviour {
+
+}

@@ -1,0 +1,4 @@
+using UnityEngine;
+
+public class Gameplay_EnemyEffect : Gameplay_BaseEffect {
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class Gameplay_ItemEffect : Gameplay_BaseEffect {
+
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class Gameplay_PrincessEffect : Gameplay_BaseEffect {
+   
+}
