@@ -42,6 +42,7 @@ public class Princess_Const {
         Princess_Skill_RemoveEnemy = 7,
         Princess_Skill_DestoryHorizontal = 8,
         Princess_Skill_ChangeColorRandom = 9,
+        Princess_Skill_AllOut = 10,
     }
     
 	public const string Skill_None = "";

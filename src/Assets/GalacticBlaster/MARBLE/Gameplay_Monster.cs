@@ -190,7 +190,7 @@ public class GGMarble_Monster : GGMarble_Base
 
                 yield return new WaitForSeconds(3);
 
-                Destroy(gameObject);
+                Object.Destroy(gameObject);
                 
             }
 

@@ -17,7 +17,8 @@ public class Controller_Title : Controller
     }
     private void SetOption()
     {
-        ClientManagement.language = (Language_Const.Language) (int)Enum.Parse(typeof(Language_Const.Language), PlayerPrefs.GetString("language"));
+        if (PlayerPrefs.HasKey("language"))
+            ClientManagement.language = (Language_Const.Language) (int)Enum.Parse(typeof(Language_Const.Language), PlayerPrefs.GetString("language"));
 
 		if (PlayerPrefs.HasKey("bgm"))
 		{

@@ -7,6 +7,7 @@ public class Gameplay_Marble : MonoBehaviour
 {
 	public GGMarble_Base _marble_Base;
     public int item_id;
+    public class marbleType { public const int Item_Destroy_All = (int)Gameplay_Constants.ItemType.ITEM_DESTROY4, Item_Destroy_L = (int)Gameplay_Constants.ItemType.ITEM_DESTROY_LINE, Item_Destroy_T = (int)Gameplay_Constants.ItemType.ITEM_DESTROY2; }
     private bool _hasCoin;
     private static bool _specialCoin = false;
     public bool hasCoin {

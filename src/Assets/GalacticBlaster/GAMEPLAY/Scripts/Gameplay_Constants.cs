@@ -13,28 +13,29 @@ public class Gameplay_Constants
 
         };
 
-       public enum EnemyMarble
+       public enum EnemyType
         {
-            MARBLE_CHAIN = 1,
-            MARBLE_ROCK,
-            MARBLE_ICE,
-            MARBLE_BOMB,
-            MARBLE_MONSTER,
+            ENEMY_CHAIN = 1,
+            ENEMY_ROCK,
+            ENEMY_ICE,
+            ENEMY_BOMB,
+            ENEMY_MONSTER,
         };
 
-       public enum ItemMarble
+       public enum ItemType
            {
-               MARBLE_NONE = 0,
-               MARBLE_SPCOLOR = 1,
-               MARBLE_TIMESTOP,
-               MARBLE_DESTROY2,
-               MARBLE_DESTROY_LINE,
-               MARBLE_DESTROY4,
+               ITEM_NONE = 0,
+               ITEM_SPCOLOR = 1,
+               ITEM_TIMESTOP,
+               ITEM_DESTROY2,
+               ITEM_DESTROY_LINE,
+               ITEM_DESTROY4,
 
            };
 
     public enum StageEffect
     {
+        None                = 0,
         Stage_Effect_None   = 0,
         Stage_Effect_Normal = 0,
         Stage_Effect_Flip,

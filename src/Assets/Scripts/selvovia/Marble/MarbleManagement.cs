@@ -274,7 +274,7 @@ public class MarbleManagement
 		DeterminePossibilities(gpmarble.gameObject, gpmarble.gameObject);
 		gpmarble.SelectMarble();
 		
-		Gameplay_Stage.GetInstance().StartSFX("ContactCrystal");
+		Gameplay_Stage.GetInstance().StartSFX("ContactCrystal", false, 1f);
 	}
 	public void AddToChain(Gameplay_Marble gpmarble)
 	{
@@ -290,7 +290,7 @@ public class MarbleManagement
 		
 		gpmarble.SelectMarble();
 		Link(selectedMarble);
-		Gameplay_Stage.GetInstance().StartSFX("ContactCrystal");
+		Gameplay_Stage.GetInstance().StartSFX("ContactCrystal", false, 1f);
 		rePossible = true;
 	}
 	public void RevertBack(Gameplay_Marble marble)

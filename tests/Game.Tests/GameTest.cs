@@ -1,0 +1,67 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// Boots the game as Play does: the server stand-in in-process on a free port, the settings pointed at it and at a
+// fresh data folder, then Program.Boot(); the test goes on with the Player's own commands.
+public abstract class GameTest : IDisposable
+{
+	protected GameServer.Server server;
+	protected string dataPath;
+
+	protected GameTest()
+	{
+		server = GameServer.Server.Start(0);
+		dataPath = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(dataPath);
+		Environment.SetEnvironmentVariable("GAME_SERVER_HOST", "127.0.0.1");
+		Environment.SetEnvironmentVariable("GAME_SERVER_PORT", server.Port.ToString());
+		Environment.SetEnvironmentVariable("GAME_DATA_PATH", dataPath);
+		Environment.SetEnvironmentVariable("FB_PROFILE", null);
+	}
+
+	// A new start of the app: a fresh scene and the statics a new process would have; the data folder stays.
+	protected void Start()
+	{
+		Player.Reset();
+		ClientManagement.language = Language_Const.Language.English;
+		OptionSetting._BGM_On = OptionSetting._SFX_On = OptionSetting._Vibration_On = true;
+		OptionSetting._Gyro_On = false;
+		Program.Boot();
+		Player.Step();
+	}
+
+	protected string Do(string command)
+	{
+		return Player.Command(command);
+	}
+
+	// Runs frames until the condition holds (or fails the test after the time given).
+	protected void WaitFor(Func<bool> condition, float seconds = 10)
+	{
+		for (float t = 0; !condition(); t += 0.1f) {
+			Assert.True(t < seconds, "timed out; errors: " + string.Join("\n", Player.Errors));
+			Player.Wait(0.1f);
+		}
+	}
+
+	protected static bool Shown(string path)
+	{
+		return GameObject.Find(path) != null;
+	}
+
+	protected static string Text(string path)
+	{
+		return GameObject.Find(path).GetComponent<UILabel>().text;
+	}
+
+	public void Dispose()
+	{
+		Player.Reset();
+		server.Stop();
+		try { Directory.Delete(dataPath, true); } catch (IOException) { }
+	}
+}
