@@ -267,11 +267,26 @@ namespace UnityEngine
 
 		static GameObject At(string path, GameObject root)
 		{
-			Transform t = path == "" ? root.transform : root.transform.Find(path);
+			Transform t = path == "" ? root.transform : Under(root.transform, path.Split('/'), 0);
 			if ((object)t == null) {
 				throw new ArgumentException("no object at path " + path);
 			}
 			return t.go;
+		}
+
+		// The first object on that path, trying each of same-named siblings (a grid's cells share the prefab's name).
+		static Transform Under(Transform t, string[] parts, int i)
+		{
+			if (i == parts.Length) {
+				return t;
+			}
+			foreach (Transform c in t.children) {
+				Transform found = c.go.name == parts[i] ? Under(c, parts, i + 1) : null;
+				if ((object)found != null) {
+					return found;
+				}
+			}
+			return null;
 		}
 	}
 }
