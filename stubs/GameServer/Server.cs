@@ -49,7 +49,7 @@ namespace GameServer
 			s.listener = new TcpListener(IPAddress.Loopback, port);
 			s.listener.Start();
 			s.Port = ((IPEndPoint)s.listener.LocalEndpoint).Port;
-			Task.Run(s.Accept);
+			Task.Factory.StartNew(s.Accept, TaskCreationOptions.LongRunning);
 			return s;
 		}
 
@@ -71,7 +71,7 @@ namespace GameServer
 				try { c = listener.AcceptTcpClient(); }
 				catch(Exception) { return; }
 				lock(clients) clients.Add(c);
-				Task.Run(() => Serve(c));
+				Task.Factory.StartNew(() => Serve(c), TaskCreationOptions.LongRunning);
 			}
 		}
 

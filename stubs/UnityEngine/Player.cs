@@ -87,6 +87,7 @@ namespace UnityEngine
 			while (!QuitRequested) {
 				string line;
 				if (lines.TryDequeue(out line)) {
+					Tick();
 					output.Write(Command(line));
 					output.Flush();
 				} else if (ended) {

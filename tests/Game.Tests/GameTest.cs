@@ -14,6 +14,7 @@ public abstract class GameTest : IDisposable
 
 	protected GameTest()
 	{
+		System.Threading.ThreadPool.SetMinThreads(16, 16);
 		server = GameServer.Server.Start(0);
 		dataPath = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(dataPath);
@@ -31,6 +32,16 @@ public abstract class GameTest : IDisposable
 		OptionSetting._BGM_On = OptionSetting._SFX_On = OptionSetting._Vibration_On = true;
 		OptionSetting._Gyro_On = false;
 		Program.Boot();
+		Player.Step();
+	}
+
+	// From the title: start, guest login, the main menu; a new user's announcement is closed.
+	protected void LoginAsGuest()
+	{
+		Do("click SCR_LOGIN/Start");
+		Do("click POP_LOGIN/Guest");
+		WaitFor(() => Shown("POP_ANNOUNCEMENT(Clone)"));
+		Do("click POP_ANNOUNCEMENT(Clone)/Panel/Buttons/Close");
 		Player.Step();
 	}
 
