@@ -70,6 +70,7 @@ public class Controller_MainMenu : Controller {
 	public void updateStarStage (JSONObject json) {
 		if(!refresh) return;
 		refresh = false;
+		updateStageJson(selectedMap);
 		foreach(JSONObject item in json.list)
 		{
 			foreach(Button_Land_Config land in GetComponentsInChildren<Button_Land_Config>())
