@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -31,6 +32,7 @@ public abstract class GameTest : IDisposable
 		ClientManagement.language = Language_Const.Language.English;
 		OptionSetting._BGM_On = OptionSetting._SFX_On = OptionSetting._Vibration_On = true;
 		OptionSetting._Gyro_On = false;
+		typeof(FB).GetField("profile", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		Program.Boot();
 		Player.Step();
 	}

@@ -18,4 +18,35 @@ public class LoginTests : GameTest
 		Assert.False(Shown("POP_LOGIN"));
 		Assert.True(Player.Errors.Count == 0, string.Join("\n", Player.Errors));
 	}
+
+	// Issue 8: Facebook login opens the main menu for the profile's user; the next start's title click logs in as them again.
+	[Fact]
+	public void FacebookLoginThenTitleLogsIn()
+	{
+		Start();
+		Do("click SCR_LOGIN/Start");
+		Do("click POP_LOGIN/Facebook");
+		WaitFor(() => Shown("SCR_MAINMENU"));
+		JSONObject user = ClientManagement.GetInstance().UserInfo;
+		Assert.Equal("Test Player", user["nickname"].str);
+		Start();
+		Do("click SCR_LOGIN/Start");
+		WaitFor(() => Shown("SCR_MAINMENU"));
+		Assert.Equal(user["id"].n, ClientManagement.GetInstance().UserInfo["id"].n);
+		Assert.True(Player.Errors.Count == 0, string.Join("\n", Player.Errors));
+	}
+
+	// Not logged in to Facebook: the prefs are wiped and the game stays at the login popup.
+	[Fact]
+	public void FacebookWithoutProfileStaysAtLogin()
+	{
+		System.Environment.SetEnvironmentVariable("FB_PROFILE", "none");
+		Start();
+		Do("click SCR_LOGIN/Start");
+		PlayerPrefs.SetInt("mapPointer", 1);
+		Do("click POP_LOGIN/Facebook");
+		Player.Wait(1);
+		Assert.True(Shown("POP_LOGIN") && !Shown("SCR_MAINMENU") && !PlayerPrefs.HasKey("mapPointer"));
+		Assert.True(Player.Errors.Count == 0, string.Join("\n", Player.Errors));
+	}
 }
