@@ -46,11 +46,18 @@ namespace GameServer
 		{
 			Server s = new Server();
 			s.data = JsonNode.Parse(File.ReadAllText(Path.Combine(Dir, "data.json"))).AsObject();
-			s.listener = new TcpListener(IPAddress.Loopback, port);
-			s.listener.Start();
-			s.Port = ((IPEndPoint)s.listener.LocalEndpoint).Port;
-			Task.Factory.StartNew(s.Accept, TaskCreationOptions.LongRunning);
+			s.Port = port;
+			s.Listen();
 			return s;
+		}
+
+		// Listens on Port; after Stop() it is the server back up with its state.
+		public void Listen()
+		{
+			listener = new TcpListener(IPAddress.Loopback, Port);
+			listener.Start();
+			Port = ((IPEndPoint)listener.LocalEndpoint).Port;
+			Task.Factory.StartNew(Accept, TaskCreationOptions.LongRunning);
 		}
 
 		public void Stop()

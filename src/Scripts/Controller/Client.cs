@@ -143,8 +143,9 @@ public class Client : MonoBehaviour {
 	}
 
 	public void FinishStage(JSONObject json, ResponseCallback callback){
-		if(userinfoJson.HasField("gamelogid") && !json.HasField("logid")){
-			json.AddField("logid", userinfoJson["gamelogid"]);
+		if(userinfoJson.HasField("gamelogid")){
+			if(!json.HasField("logid"))
+				json.AddField("logid", userinfoJson["gamelogid"]);
 			PrepareMsg("FinishStage", string.Empty, json, callback);
 		}
 	}
