@@ -1,0 +1,44 @@
+using UnityEngine;
+using Xunit;
+
+public class StageTests : GameTest
+{
+	const string Shop = "POP_SHOP_INGAME(Clone)/Panel/";
+
+	void OpenMap1()
+	{
+		Do("click Map01");
+		Do("click POP_TUTORIAL(Clone)/Panel/OK");
+		Player.Step();
+	}
+
+	// Coins spent elsewhere: an item beyond the rest is refused; stamina spent: the server's message.
+	[Fact]
+	public void NoCoinsNoStamina()
+	{
+		Start();
+		LoginAsGuest();
+		server.Handle("BuyItem|{\"id\":1001,\"itemid\":[11,11,11,11]}");
+		Start();
+		Do("click SCR_LOGIN/Start");
+		WaitFor(() => Shown("SCR_MAINMENU"));
+		OpenMap1();
+		Do("click Land01/Stage1");
+		WaitFor(() => Shown("POP_STAGERULE(Clone)"));
+		Do("click POP_STAGERULE(Clone)/Panel/OK");
+		WaitFor(() => Text("Buy4") == "200");
+		Do("click Buy4");
+		Do("click Buy1");
+		Assert.Equal("Insufficient funds", Text("POP_ERROR(Clone)/Header"));
+		Assert.Equal("0", Text(Shop + "Coin"));
+		Do("click POP_ERROR(Clone)/OK");
+		Do("click " + Shop + "Buttons/Close");
+		for (int i = 0; i < 5; i++) {
+			server.Handle("StartStage|{\"id\":1001,\"map\":1,\"stage\":1}");
+		}
+		Do("click Land01/Stage1");
+		WaitFor(() => Shown("POP_ERROR(Clone)"));
+		Assert.Equal("You have no stamina left. One comes back every minute.", Text("POP_ERROR(Clone)/Message"));
+		Assert.True(Player.Errors.Count == 0, string.Join("\n", Player.Errors));
+	}
+}
