@@ -7,6 +7,7 @@ public class StageTests : GameTest
 
 	void OpenMap1()
 	{
+		Player.Step();
 		Do("click Map01");
 		Do("click POP_TUTORIAL(Clone)/Panel/OK");
 		Player.Step();
