@@ -120,7 +120,7 @@ public class Controller_StageResult : Controller
 		if (displayScore < finalScore)
 		{
 			float offset = finalScore - displayScore;
-			displayScore = displayScore + Math.Max(increaseMin, offset * increaseRate);
+			displayScore = Math.Min(finalScore, displayScore + Math.Max(increaseMin, offset * increaseRate));
 			finalScoreLabel.text = Convert.ToInt32( displayScore).ToString();
             if (bSuccess) missionProgress.value = displayScore / finalScore;
 		}
