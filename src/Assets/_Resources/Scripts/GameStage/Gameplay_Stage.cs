@@ -789,8 +789,6 @@ public class Gameplay_Stage : StateMachineBase
 		});
 
 		yield return null;
-
-		Destroy(gameObject);
 	}
 
 	private IEnumerator ShowTimeUp()
