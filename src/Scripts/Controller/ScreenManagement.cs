@@ -18,7 +18,9 @@ public class ScreenManagement : MonoBehaviour {
 		return _instance;
 	}
 
+	// A new screen runs in normal time again (POP_PAUSE stops it and leads only to the main menu).
 	public void ChangeScreen(string name, JSONObject json = null){
+		Time.timeScale = 1;
 		while(popups.Count > 0){
 			PopPopupScreen(null, false);
 		}
