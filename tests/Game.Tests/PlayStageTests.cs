@@ -9,11 +9,12 @@ using Xunit;
 // A stage started as Controller_ShopGameItemEx.StartStage2 does (StartStage, GetStage, ChangeScreen), and touches
 // found on the board: nothing moves in the engine stand-in, so the marbles lie in a row where they were dropped and
 // overlap; a touch lands on the first one under it.
-public abstract class StageTest : GameTest
+public abstract class BoardTest : GameTest
 {
 	protected Gameplay_Stage stage;
 
-	protected void Play(int map, int no, Action<JSONObject> tweak = null, int seed = 1)
+	// team: the GetTeamList answer given to the screen before the server's (which then changes nothing).
+	protected void Play(int map, int no, Action<JSONObject> tweak = null, JSONObject team = null, int seed = 1)
 	{
 		Start();
 		LoginAsGuest();
@@ -28,6 +29,9 @@ public abstract class StageTest : GameTest
 		}
 		UnityEngine.Random.seed = seed;
 		ScreenManagement.GetInstance().ChangeScreen(map == 0 ? "SCR_GAMEPLAYADV" : "SCR_GAMEPLAY", answer);
+		if (team != null) {
+			ScreenManagement.GetInstance().screen.GetComponent<Controller_GameplayEx>().Success(team);
+		}
 		WaitFor(() => (stage = Gameplay_Stage.GetInstance()) != null && stage.Currentmarble == 45);
 		Player.Step();
 	}
@@ -91,7 +95,7 @@ public abstract class StageTest : GameTest
 	}
 }
 
-public class PlayStageTests : StageTest
+public class PlayStageTests : BoardTest
 {
 	// Stage 1-1 as a new user: one chain of three scores the ScoreTable's 90 and a turn; the minute runs out, the
 	// game sends the score, the server finds it short of 1000 and POP_CONTINUE opens; Cancel goes to the main menu.
