@@ -474,7 +474,7 @@ namespace GameServer
 			return new JsonObject { ["status"] = "success", ["code"] = "Redeem", ["message"] = S(r, "message") };
 		}
 
-		// [0].list world rows, [1] my world row, [2].list friend rows, [3] my friend row; rows {rank, nickname, value}.
+		// [0] world rows, [1] my world row, [2] friend rows, [3] my friend row; rows {rank, nickname, value}.
 		JsonArray Ranking(JsonObject u, string field)
 		{
 			long mine = field == "score" ? u["scores"].AsObject().Sum(kv => (long)Num(kv.Value)) : (I(u, "map") - 1) * 7 + I(u, "stage");
@@ -491,7 +491,7 @@ namespace GameServer
 				friends.Add(new JsonObject { ["rank"] = friends.Count + 1, ["nickname"] = r.Item1, ["value"] = r.Item2.ToString() });
 				if(r.Item4) myFriend = friends[friends.Count - 1].DeepClone();
 			}
-			return new JsonArray(new JsonObject { ["list"] = world }, myWorld, new JsonObject { ["list"] = friends }, myFriend);
+			return new JsonArray(world, myWorld, friends, myFriend);
 		}
 
 		static JsonObject Ok() { return new JsonObject { ["status"] = "success" }; }
