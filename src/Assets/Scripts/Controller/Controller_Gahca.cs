@@ -59,6 +59,8 @@ public class Controller_Gahca : Controller {
 
 	private void updateGacha(JSONObject json)
 	{
+		stageJson = json;
+		coroutine = StartCoroutine(ShakeGacha());
 	}
 	
 	private IEnumerator ShakeGacha()
@@ -83,7 +85,7 @@ public class Controller_Gahca : Controller {
 		if(coroutine == null)
 		{
 			SoundManagement.GetInstance().StartSFX("GG_SFX_Gacha_01", false);
-			coroutine = StartCoroutine(ShakeGacha());
+			controller.Request("GetGachaponNormal", null, stageJson, updateGacha, null);
 		}
 	}
 
