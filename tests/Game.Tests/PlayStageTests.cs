@@ -134,20 +134,6 @@ public class PlayStageTests : BoardTest
 		Assert.True(Player.Errors.Count == 0, string.Join("\n", Player.Errors));
 	}
 
-	// Three chains within three seconds of each other make a combo of 2, worth round(2^1.1 * 100) = 214 when it ends.
-	[Fact]
-	public void QuickChainsScoreACombo()
-	{
-		Play(1, 1);
-		for (int i = 0; i < 3; i++) {
-			Drag(Chain(3));
-		}
-		Assert.Equal("sprite GG_NUM_2", GameObject.Find("Combo/N3").GetComponent<UISprite>().Describe());
-		Player.Wait(2);
-		Assert.Equal(3 * 90 + 214, stage.scoreBar.currentScore);
-		Assert.True(Player.Errors.Count == 0, string.Join("\n", Player.Errors));
-	}
-
 	// A rock cannot be chained until a chain breaks next to it, then it takes one chain to lose its armour and another
 	// to go (stage 1-2 with more rocks).
 	[Fact]
@@ -179,15 +165,20 @@ public class PlayStageTests : BoardTest
 		Assert.True(Player.Errors.Count == 0, string.Join("\n", Player.Errors));
 	}
 
-	// A stage whose condition is one turn ends after the first chain, before its time.
+	// A stage whose condition is six turns ends after the sixth chain, before its time; six quick chains of three make
+	// 6 * 90 and a combo of 5 (round(5^1.1 * 100) = 587); the server finds 1127 enough and the result opens.
 	[Fact]
 	public void MetConditionEndsTheStage()
 	{
-		Play(1, 1, s => s.AddField("condition", new JSONObject("[{\"limitturn\":\"1\"}]")));
-		Drag(Chain(3));
-		WaitFor(() => Shown("POP_CONTINUE(Clone)"));
-		Assert.Equal(90, EndAnswer()["score"].n);
-		Assert.True(stage.timer.timeRemaining > 40);
+		Play(1, 1, s => s.AddField("condition", new JSONObject("[{\"limitturn\":\"6\"}]")));
+		for (int i = 0; i < 6; i++) {
+			Drag(Chain(3));
+		}
+		Assert.Equal("sprite GG_NUM_5", GameObject.Find("Combo/N3").GetComponent<UISprite>().Describe());
+		WaitFor(() => Shown("POP_STAGERESULT(Clone)"));
+		Assert.Equal(1127, EndAnswer()["score"].n);
+		Assert.Equal(1, EndAnswer()["success"].n);
+		Assert.True(stage.timer.timeRemaining > 30);
 		Assert.True(Player.Errors.Count == 0, string.Join("\n", Player.Errors));
 	}
 
