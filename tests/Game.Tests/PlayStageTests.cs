@@ -14,7 +14,7 @@ public abstract class BoardTest : GameTest
 	protected Gameplay_Stage stage;
 
 	// team: the GetTeamList answer given to the screen before the server's (which then changes nothing).
-	protected void Play(int map, int no, Action<JSONObject> tweak = null, JSONObject team = null, int seed = 1)
+	protected void Play(int map, int no, Action<JSONObject> tweak = null, JSONObject team = null)
 	{
 		Start();
 		LoginAsGuest();
@@ -27,7 +27,7 @@ public abstract class BoardTest : GameTest
 		if (tweak != null) {
 			tweak(answer);
 		}
-		UnityEngine.Random.seed = seed;
+		UnityEngine.Random.seed = 1;
 		ScreenManagement.GetInstance().ChangeScreen(map == 0 ? "SCR_GAMEPLAYADV" : "SCR_GAMEPLAY", answer);
 		if (team != null) {
 			ScreenManagement.GetInstance().screen.GetComponent<Controller_GameplayEx>().Success(team);
