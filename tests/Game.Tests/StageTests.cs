@@ -13,6 +13,32 @@ public class StageTests : GameTest
 		Player.Step();
 	}
 
+	// Issue 10: map 1 stage 1 as a new user: rules and story, the shop, one item bought, the tutorial, the stage.
+	[Fact]
+	public void StartStageWithItem()
+	{
+		Start();
+		LoginAsGuest();
+		OpenMap1();
+		Do("click Land01/Stage1");
+		WaitFor(() => Shown("POP_STAGERULE(Clone)") && Text("POP_STAGERULE(Clone)/Panel/Header") != "");
+		Assert.Equal("Stage 1", Text("POP_STAGERULE(Clone)/Panel/Header"));
+		Assert.Equal("Score more than 1000 points.\n", Text("POP_STAGERULE(Clone)/Panel/Description"));
+		Assert.Equal("Story 00 EN", Text("POP_STORY_00_EN(Clone)/Panel"));
+		Do("click POP_STAGERULE(Clone)/Panel/OK");
+		WaitFor(() => Text("Buy4") == "200");
+		Assert.Equal("1,000", Text(Shop + "Coin"));
+		Do("click Buy3");
+		Assert.Equal("Time Up", Text(Shop + "Header"));
+		Assert.Equal("850", Text(Shop + "Coin"));
+		Do("click " + Shop + "Battle");
+		WaitFor(() => Shown("POP_TUTORIAL(Clone)/Panel/01_basic"));
+		Assert.Contains("\"coin\":850", server.Handle("GetUser|{\"id\":1001}"));
+		Do("click POP_TUTORIAL(Clone)/Panel/OK");
+		WaitFor(() => Shown("SCR_GAMEPLAY") && Gameplay_Stage.GetInstance() != null && Gameplay_Stage.GetInstance().timer.timeRemaining > 60);
+		Assert.True(Player.Errors.Count == 0, string.Join("\n", Player.Errors));
+	}
+
 	// Coins spent elsewhere: an item beyond the rest is refused; stamina spent: the server's message.
 	[Fact]
 	public void NoCoinsNoStamina()
