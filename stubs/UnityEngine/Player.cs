@@ -30,7 +30,7 @@ namespace UnityEngine
 			Time.time = 0;
 			Time.deltaTime = 0;
 			Time.timeScale = 1;
-			Input.held = Input.down = Input.up = false;
+			Input.held = Input.up = false;
 			Input.mousePosition = Input.acceleration = Vector3.zero;
 			Errors.Clear();
 			Log.Clear();
@@ -154,10 +154,9 @@ namespace UnityEngine
 				for (int i = 0; i < points.Count; i++) {
 					Input.mousePosition = points[i];
 					Input.held = true;
-					Input.down = i == 0;
 					Tick();
 				}
-				Input.held = Input.down = false;
+				Input.held = false;
 				Input.up = true;
 				Tick();
 				Input.up = false;

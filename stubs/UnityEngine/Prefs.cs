@@ -119,12 +119,11 @@ namespace UnityEngine
 	// Set by the Player's commands.
 	public static class Input
 	{
-		internal static bool held, down, up;
+		internal static bool held, up;
 
 		public static Vector3 mousePosition { get; internal set; }
 		public static Vector3 acceleration { get; internal set; }
 		public static bool GetMouseButton(int button) { return button == 0 && held; }
-		public static bool GetMouseButtonDown(int button) { return button == 0 && down; }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && up; }
 	}
 
