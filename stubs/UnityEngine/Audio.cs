@@ -12,7 +12,6 @@ namespace UnityEngine
 		public AudioClip clip;
 		public bool loop;
 		public float volume = 1;
-		public bool mute;
 		bool playing;
 		float started;
 

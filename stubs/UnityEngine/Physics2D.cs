@@ -55,7 +55,6 @@ namespace UnityEngine
 	public class Rigidbody2D : Component
 	{
 		public bool isKinematic;
-		public float gravityScale = 1;
 
 		// Nothing moves: bodies stay where the game puts them.
 		public void AddForce(Vector2 force) { }
