@@ -15,7 +15,6 @@ namespace UnityEngine
 	{
 		const float FrameTime = 1f / 30;
 		public static readonly List<string> Errors = new List<string>();
-		public static readonly List<string> Log = new List<string>();
 		public static bool QuitRequested;
 		internal static TextWriter console = Console.Out;
 		static Stopwatch clock;
@@ -33,7 +32,6 @@ namespace UnityEngine
 			Input.held = Input.up = false;
 			Input.mousePosition = Input.acceleration = Vector3.zero;
 			Errors.Clear();
-			Log.Clear();
 			QuitRequested = false;
 		}
 

@@ -131,9 +131,7 @@ namespace UnityEngine
 	{
 		public static void Log(object message)
 		{
-			string text = message == null ? "Null" : message.ToString();
-			Player.Log.Add(text);
-			Player.console.WriteLine(text);
+			Player.console.WriteLine(message == null ? "Null" : message.ToString());
 		}
 	}
 
