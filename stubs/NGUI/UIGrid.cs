@@ -7,7 +7,6 @@ public class UIGrid : MonoBehaviour
 	public enum Arrangement { Horizontal, Vertical }
 
 	public Arrangement arrangement = Arrangement.Horizontal;
-	public int maxPerLine;
 	public float cellWidth = 200f;
 	public float cellHeight = 200f;
 
@@ -22,17 +21,15 @@ public class UIGrid : MonoBehaviour
 		return list;
 	}
 
-	// Active children go in a row (Horizontal) or a column (Vertical), wrapping after maxPerLine when it is set.
+	// Active children go in a row (Horizontal) or a column (Vertical).
 	public void Reposition()
 	{
 		List<Transform> list = GetChildList();
 		for (int i = 0; i < list.Count; i++) {
-			int along = maxPerLine > 0 ? i % maxPerLine : i;
-			int line = maxPerLine > 0 ? i / maxPerLine : 0;
 			float z = list[i].localPosition.z;
 			list[i].localPosition = arrangement == Arrangement.Horizontal
-				? new Vector3(along * cellWidth, -line * cellHeight, z)
-				: new Vector3(line * cellWidth, -along * cellHeight, z);
+				? new Vector3(i * cellWidth, 0, z)
+				: new Vector3(0, -i * cellHeight, z);
 		}
 	}
 }
