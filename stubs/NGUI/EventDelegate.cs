@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
-using System.Runtime.ExceptionServices;
 using UnityEngine;
 
 [Serializable]
@@ -38,16 +37,9 @@ public class EventDelegate
 		if (mCallback != null) {
 			mCallback();
 		} else if (target != null && methodName != null) {
-			MethodInfo m = null;
-			for (Type t = target.GetType(); m == null && t != null; t = t.BaseType) {
-				m = t.GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
-			}
-			try {
-				if (m != null) {
-					m.Invoke(target, null);
-				}
-			} catch (TargetInvocationException e) {
-				ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+			MethodInfo m = Scene.Method(target.GetType(), methodName, false);
+			if (m != null) {
+				m.Invoke(target, BindingFlags.DoNotWrapExceptions, null, null, null);
 			}
 		}
 	}
