@@ -27,7 +27,7 @@ public class SoundManagement : MonoBehaviour {
 		bgmStack.Clear();
 		PushBGM(name, loop, vol);
 		if(string.IsNullOrEmpty(name)){
-			StopBGM();
+			StopAllBGM();
 		}
 	}
 
@@ -51,7 +51,10 @@ public class SoundManagement : MonoBehaviour {
 	}
 
 	public void StopAllBGM(){
-		StopBGM();
+		if(bgmSource != null){
+			bgmSource.Stop();
+			bgmSource.gameObject.SetActive(false);
+		}
 	}
 
 	public void StartSFX(string name, bool loop = false, float vol = 1f){
@@ -94,12 +97,5 @@ public class SoundManagement : MonoBehaviour {
 		bgmSource.loop = bgm.loop;
 		bgmSource.volume = bgm.vol;
 		bgmSource.Play();
-	}
-
-	private void StopBGM(){
-		if(bgmSource != null){
-			bgmSource.Stop();
-			bgmSource.gameObject.SetActive(false);
-		}
 	}
 }
