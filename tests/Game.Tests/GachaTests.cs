@@ -28,7 +28,7 @@ public class GachaTests : GameTest
 		Draw();
 		Assert.Equal("Natalie Lv.2", Text("SCR_GACHAPRINCESS/Name"));
 		Assert.True(Shown("SCR_GACHAPRINCESS/LevelUp") && !Shown("SCR_GACHAPRINCESS/New"));
-		Assert.True(Player.Errors.Count == 0, string.Join("\n", Player.Errors));
+		AssertNoErrors();
 	}
 
 	void Draw()

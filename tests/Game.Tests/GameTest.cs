@@ -61,6 +61,12 @@ public abstract class GameTest : IDisposable
 		}
 	}
 
+	// No script logged an exception during the job.
+	protected static void AssertNoErrors()
+	{
+		Assert.True(Player.Errors.Count == 0, string.Join("\n", Player.Errors));
+	}
+
 	protected static bool Shown(string path)
 	{
 		return GameObject.Find(path) != null;

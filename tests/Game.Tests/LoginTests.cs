@@ -16,7 +16,7 @@ public class LoginTests : GameTest
 		Do("click SCR_LOGIN/Start");
 		WaitFor(() => Shown("SCR_MAINMENU"));
 		Assert.False(Shown("POP_LOGIN"));
-		Assert.True(Player.Errors.Count == 0, string.Join("\n", Player.Errors));
+		AssertNoErrors();
 	}
 
 	// Issue 8: Facebook login opens the main menu for the profile's user; the next start's title click logs in as them again.
@@ -33,7 +33,7 @@ public class LoginTests : GameTest
 		Do("click SCR_LOGIN/Start");
 		WaitFor(() => Shown("SCR_MAINMENU"));
 		Assert.Equal(user["id"].n, ClientManagement.GetInstance().UserInfo["id"].n);
-		Assert.True(Player.Errors.Count == 0, string.Join("\n", Player.Errors));
+		AssertNoErrors();
 	}
 
 	// Not logged in to Facebook: the prefs are wiped and the game stays at the login popup.
@@ -47,6 +47,6 @@ public class LoginTests : GameTest
 		Do("click POP_LOGIN/Facebook");
 		Player.Wait(1);
 		Assert.True(Shown("POP_LOGIN") && !Shown("SCR_MAINMENU") && !PlayerPrefs.HasKey("mapPointer"));
-		Assert.True(Player.Errors.Count == 0, string.Join("\n", Player.Errors));
+		AssertNoErrors();
 	}
 }

@@ -47,6 +47,6 @@ public class MapsTests : GameTest
 		string left = Text("SCR_MAINMENUADV/Timer/Countdown");
 		Player.Wait(1.1f);
 		Assert.NotEqual(left, Text("SCR_MAINMENUADV/Timer/Countdown"));
-		Assert.True(Player.Errors.Count == 0, string.Join("\n", Player.Errors));
+		AssertNoErrors();
 	}
 }

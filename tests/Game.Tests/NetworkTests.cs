@@ -17,7 +17,7 @@ public class NetworkTests : GameTest
 		Do("click POP_ERROR(Clone)/OK");
 		WaitFor(() => Shown("POP_ANNOUNCEMENT(Clone)"));
 		Assert.False(Shown("POP_ERROR(Clone)") || Shown("POP_BLANK(Clone)"));
-		Assert.True(Player.Errors.Count == 0, string.Join("\n", Player.Errors));
+		AssertNoErrors();
 	}
 
 	// The Facebook button checks the connection first; OK tries to connect again.
@@ -34,7 +34,7 @@ public class NetworkTests : GameTest
 		Assert.False(Shown("POP_ERROR(Clone)"));
 		Do("click POP_LOGIN/Facebook");
 		WaitFor(() => Shown("SCR_MAINMENU"));
-		Assert.True(Player.Errors.Count == 0, string.Join("\n", Player.Errors));
+		AssertNoErrors();
 	}
 
 	// An error answer shows the server's code and message; OK calls the failed callback (Request) or sends again (RequestRetry).
@@ -56,7 +56,7 @@ public class NetworkTests : GameTest
 		Do("click POP_ERROR(Clone)/OK");
 		Assert.False(Shown("POP_ERROR(Clone)"));
 		WaitFor(() => Shown("POP_ERROR(Clone)"));
-		Assert.True(Player.Errors.Count == 0, string.Join("\n", Player.Errors));
+		AssertNoErrors();
 	}
 
 	// A stage's end with the server gone: the request times out after 11 s; OK sends it again (it carries "logid" by then),
@@ -82,6 +82,6 @@ public class NetworkTests : GameTest
 		WaitFor(() => result != null);
 		Assert.Equal(1, result["success"].n);
 		WaitFor(() => !Shown("POP_BLANK(Clone)"));
-		Assert.True(Player.Errors.Count == 0, string.Join("\n", Player.Errors));
+		AssertNoErrors();
 	}
 }

@@ -25,7 +25,7 @@ public class NotificationTests : GameTest
 		Assert.Equal(0, Rows());
 		JSONObject user = new JSONObject(server.Handle("GetUser|{\"id\":" + ClientManagement.GetInstance().UserInfo["id"].n + "}").Split('|')[1]);
 		Assert.Equal(1500, user["coin"].n);
-		Assert.True(Player.Errors.Count == 0, string.Join("\n", Player.Errors));
+		AssertNoErrors();
 	}
 
 	static int Rows()

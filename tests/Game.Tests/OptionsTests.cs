@@ -45,6 +45,6 @@ public class OptionsTests : GameTest
 		Do("click SCR_LOGIN/Start");
 		WaitFor(() => Shown("POP_ERROR(Clone)"), 20);
 		Assert.Equal("การเชื่อมต่อล้มเหลว", Text("POP_ERROR(Clone)/Header"));
-		Assert.True(Player.Errors.Count == 0, string.Join("\n", Player.Errors));
+		AssertNoErrors();
 	}
 }

@@ -116,7 +116,7 @@ public class PlayStageTests : BoardTest
 		Player.Step();
 		Do("click POP_CONTINUE(Clone)/Panel/Buttons/Cancel");
 		Assert.True(Shown("SCR_MAINMENU"));
-		Assert.True(Player.Errors.Count == 0, string.Join("\n", Player.Errors));
+		AssertNoErrors();
 	}
 
 	// Two marbles, or a chain that runs into another colour, are not destroyed and count no turn.
@@ -131,7 +131,7 @@ public class PlayStageTests : BoardTest
 		Assert.True(two.All(m => m != null) && other != null);
 		Assert.Equal(0, stage.scoreBar.currentScore);
 		Assert.Equal(0, stage.Turn());
-		Assert.True(Player.Errors.Count == 0, string.Join("\n", Player.Errors));
+		AssertNoErrors();
 	}
 
 	// A rock cannot be chained until a chain breaks next to it, then it takes one chain to lose its armour and another
@@ -150,7 +150,7 @@ public class PlayStageTests : BoardTest
 		Assert.True(rock != null && !rock.IsEnemy());
 		Drag(Chain(3, rock));
 		Assert.True(rock == null);
-		Assert.True(Player.Errors.Count == 0, string.Join("\n", Player.Errors));
+		AssertNoErrors();
 	}
 
 	// An SP colour item joins a chain of any colour (stage 1-1 with more of them).
@@ -162,7 +162,7 @@ public class PlayStageTests : BoardTest
 		Drag(chain);
 		Assert.True(chain.All(m => m == null));
 		Assert.Equal(90, stage.scoreBar.currentScore);
-		Assert.True(Player.Errors.Count == 0, string.Join("\n", Player.Errors));
+		AssertNoErrors();
 	}
 
 	// A stage whose condition is six turns ends after the sixth chain, before its time; six quick chains of three make
@@ -179,7 +179,7 @@ public class PlayStageTests : BoardTest
 		Assert.Equal(1127, EndAnswer()["score"].n);
 		Assert.Equal(1, EndAnswer()["success"].n);
 		Assert.True(stage.timer.timeRemaining > 30);
-		Assert.True(Player.Errors.Count == 0, string.Join("\n", Player.Errors));
+		AssertNoErrors();
 	}
 
 	// The adventure screen counts turns on its timer label and scores nothing for chains; shaking the phone counts a
@@ -199,7 +199,7 @@ public class PlayStageTests : BoardTest
 		Assert.Equal("2", Text("SCR_GAMEPLAYADV/Timer"));
 		Do("background");
 		Assert.True(Shown("POP_PAUSE(Clone)"));
-		Assert.True(Player.Errors.Count == 0, string.Join("\n", Player.Errors));
+		AssertNoErrors();
 	}
 
 	// The pause button stops the clock and the marbles; its OK goes back to the main menu, where time runs again.
@@ -216,6 +216,6 @@ public class PlayStageTests : BoardTest
 		Assert.False(Board()[0].GetComponent<PolygonCollider2D>().enabled);
 		Do("click POP_PAUSE(Clone)/Panel/Buttons/OK");
 		Assert.True(Shown("SCR_MAINMENU") && Time.timeScale == 1);
-		Assert.True(Player.Errors.Count == 0, string.Join("\n", Player.Errors));
+		AssertNoErrors();
 	}
 }

@@ -59,7 +59,7 @@ public class PrincessSkillTests : BoardTest
 		Assert.Equal(6, stage.coinBar.currentCoin);
 		Player.Wait(6);
 		Assert.False(Board().All(m => m.hasCoin));
-		Assert.True(Player.Errors.Count == 0, string.Join("\n", Player.Errors));
+		AssertNoErrors();
 	}
 
 	// DestoryLine turns a strip of 0.7 * value / 7 either side of the centre blue, DestoryHorizontal destroys the
@@ -79,7 +79,7 @@ public class PrincessSkillTests : BoardTest
 		int changed = colours.Count(kv => kv.Key.Color != kv.Value);
 		Assert.InRange(changed, 1, 5);
 		Assert.True(Board().All(m => m.IsItem() || m.marble.spriteName == "GG_OBJ_CYS_" + m.Color.ToUpper()));
-		Assert.True(Player.Errors.Count == 0, string.Join("\n", Player.Errors));
+		AssertNoErrors();
 	}
 
 	// RemoveIce frees value ice marbles, RemoveEnemy value enemies of any kind; DestoryRandom destroys value marbles
@@ -99,6 +99,6 @@ public class PrincessSkillTests : BoardTest
 		Use(3);
 		Assert.Equal(5, before.Count(m => m == null));
 		Assert.Equal(250, stage.scoreBar.currentScore);
-		Assert.True(Player.Errors.Count == 0, string.Join("\n", Player.Errors));
+		AssertNoErrors();
 	}
 }

@@ -19,6 +19,6 @@ public class QuitTests : GameTest
 		Player.Step();
 		Do("click POP_QUIT(Clone)/Panel/Buttons/OK");
 		Assert.True(Player.QuitRequested);
-		Assert.True(Player.Errors.Count == 0, string.Join("\n", Player.Errors));
+		AssertNoErrors();
 	}
 }

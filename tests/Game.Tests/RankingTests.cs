@@ -25,7 +25,7 @@ public class RankingTests : GameTest
 		Player.Step();
 		Assert.False(Shown("POP_RANKING(Clone)"));
 		Assert.True(Shown("SCR_MAINMENU"));
-		Assert.True(Player.Errors.Count == 0, string.Join("\n", Player.Errors));
+		AssertNoErrors();
 	}
 
 	static int Rows()

@@ -16,7 +16,7 @@ public class RedeemTests : GameTest
 		Assert.Equal("You got 1000 coins.", Redeem("WELCOME2015"));
 		Assert.Equal("This code was already used.", Redeem("welcome2015"));
 		Assert.Equal("This code is not valid.", Redeem("NOSUCHCODE"));
-		Assert.True(Player.Errors.Count == 0, string.Join("\n", Player.Errors));
+		AssertNoErrors();
 	}
 
 	// Types and sends a code, reads the dialog's message, closes it and waits until OK can be touched again.

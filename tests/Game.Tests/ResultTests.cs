@@ -83,7 +83,7 @@ public class ResultTests : BoardTest
 		Assert.Equal("+5", Text("POP_PERFECT(Clone)/Panel/Diamond"));
 		Assert.Equal(15, user["diamond"].n);
 		WaitFor(() => Shown("SCR_MAINMENU/Anchor/Land01/Stage2"));
-		Assert.True(Player.Errors.Count == 0, string.Join("\n", Player.Errors));
+		AssertNoErrors();
 	}
 
 	// Replay opens the shop of the same stage.
@@ -94,7 +94,7 @@ public class ResultTests : BoardTest
 		Do("click " + R + "Replay");
 		Do("click POP_SHOP_INGAME(Clone)/Panel/Battle");
 		WaitFor(() => Shown("POP_TUTORIAL(Clone)/Panel/01_basic"));
-		Assert.True(Player.Errors.Count == 0, string.Join("\n", Player.Errors));
+		AssertNoErrors();
 	}
 
 	// A clear of 1-3 (the server's free spin): Next opens the spin, the rules of stage 4 and its story.
@@ -105,6 +105,6 @@ public class ResultTests : BoardTest
 		Do("click " + R + "Next");
 		Assert.True(Shown("POP_SPINFREE(Clone)") && Shown("POP_STORY_01_EN(Clone)"));
 		WaitFor(() => Text("POP_STAGERULE(Clone)/Panel/Header") == "Stage 4");
-		Assert.True(Player.Errors.Count == 0, string.Join("\n", Player.Errors));
+		AssertNoErrors();
 	}
 }

@@ -20,6 +20,6 @@ public class ServerTests : GameTest
 		client.GetAll("NoSuchTable", delegate(JSONObject json) { error = json; });
 		WaitFor(() => error != null);
 		Assert.Equal("error", error["status"].str);
-		Assert.True(Player.Errors.Count == 0, string.Join("\n", Player.Errors));
+		AssertNoErrors();
 	}
 }

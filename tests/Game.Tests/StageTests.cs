@@ -36,7 +36,7 @@ public class StageTests : GameTest
 		Assert.Contains("\"coin\":850", server.Handle("GetUser|{\"id\":1001}"));
 		Do("click POP_TUTORIAL(Clone)/Panel/OK");
 		WaitFor(() => Shown("SCR_GAMEPLAY") && Gameplay_Stage.GetInstance() != null && Gameplay_Stage.GetInstance().timer.timeRemaining > 60);
-		Assert.True(Player.Errors.Count == 0, string.Join("\n", Player.Errors));
+		AssertNoErrors();
 	}
 
 	// Coins spent elsewhere: an item beyond the rest is refused; stamina spent: the server's message.
@@ -66,6 +66,6 @@ public class StageTests : GameTest
 		Do("click Land01/Stage1");
 		WaitFor(() => Shown("POP_ERROR(Clone)"));
 		Assert.Equal("You have no stamina left. One comes back every minute.", Text("POP_ERROR(Clone)/Message"));
-		Assert.True(Player.Errors.Count == 0, string.Join("\n", Player.Errors));
+		AssertNoErrors();
 	}
 }
