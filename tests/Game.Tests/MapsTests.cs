@@ -12,8 +12,9 @@ public class MapsTests : GameTest
 		server.Handle("FinishStage|{\"id\":" + id + ",\"logid\":" + log + ",\"score\":99999}");
 	}
 
-	// Issue 9: map 1 opens up to the progress; with land 2 reached, its stars come from the server; back to the world
-	// map with the spin button; the adventure menu; the stamina label and countdown.
+	// Issue 9: map 1 opens up to the progress; with land 2 reached, the world map shows each map's stars, flag and
+	// "new" and a land opened from it or from the land before it shows the server's stars; back to the world map with
+	// the spin button; the adventure menu; the stamina label and countdown.
 	[Fact]
 	public void BrowseMaps()
 	{
@@ -32,8 +33,12 @@ public class MapsTests : GameTest
 		Player.Step();
 		Assert.Equal("3/5", Text(M + "Stamina"));
 		Assert.NotEqual("00:00", Text(M + "Timer/Countdown"));
+		WaitFor(() => Text(M + "Land/Map01/Label") == "3/21");
+		Assert.Equal("3/21", Text(M + "Land/Map02/Label"));
+		Assert.True(Shown(M + "Land/Map01/flag") && !Shown(M + "Land/Map02/flag") && Shown(M + "Land/Map02/new") && !Shown(M + "Land/Map01/new"));
 		Do("click " + M + "Land/Map01");
 		Player.Step();
+		Assert.True(Shown(M + "Anchor/Land01/Stage7/Star3") && !Shown(M + "Anchor/Land01/Stage6/Star1"));
 		Do("click " + M + "Anchor/Land01/Next/MapChange");
 		Assert.True(Shown("POP_LOADING(Clone)"));
 		WaitFor(() => !Shown("POP_LOADING(Clone)"));

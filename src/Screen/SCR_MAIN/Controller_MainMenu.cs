@@ -18,6 +18,7 @@ public class Controller_MainMenu : Controller {
 	public bool fromResult = false;
 	public bool refresh = false;
 
+	private JSONObject stars;
 	private static Controller_MainMenu _instance;
 
 	public static Controller_MainMenu GetInstance () {
@@ -40,6 +41,7 @@ public class Controller_MainMenu : Controller {
 		advBtn.SetActive(!(userMap == 1 && userStage <= 4));
 		if(PlayerPrefs.HasKey("mapPointer"))
 			finger.SetActive(false);
+		ClientManagement.GetInstance().RequestRetry("GetStarStage", null, null, updateStarStage, updateStarStage);
 	}
 
 	// Back from a stage result: the map of that stage opens again.
@@ -53,32 +55,45 @@ public class Controller_MainMenu : Controller {
 			}
 			selectedMap = map;
 			refresh = true;
-			ClientManagement.GetInstance().RequestRetry("GetStarStage", null, null, updateStarStage, updateStarStage);
 		}
 	}
 
-	// The land of the map shows its stages up to the user's progress.
+	// The land of the map shows its stages up to the user's progress, with the stars of the last GetStarStage.
 	public void updateStageJson (int map) {
 		foreach(Button_Land_Config land in GetComponentsInChildren<Button_Land_Config>())
 		{
-			if(land.Button_Map == map)
-				land.ShowLand(userMap, userStage);
-		}
-	}
-
-	// GetStarStage: [{map, stage, star}] onto the open land, then the loading popup goes.
-	public void updateStarStage (JSONObject json) {
-		if(!refresh) return;
-		refresh = false;
-		updateStageJson(selectedMap);
-		foreach(JSONObject item in json.list)
-		{
-			foreach(Button_Land_Config land in GetComponentsInChildren<Button_Land_Config>())
+			if(land.Button_Map != map)
+				continue;
+			land.ShowLand(userMap, userStage);
+			if(stars == null)
+				continue;
+			foreach(JSONObject item in stars.list)
 			{
-				if(land.Button_Map == (int)item["map"].n)
+				if((int)item["map"].n == map)
 					land.SetStar((int)item["stage"].n, (int)item["star"].n);
 			}
 		}
+	}
+
+	// GetStarStage: [{map, stage, star}]. On the world map each map shows the sum of its stars, a flag when the user
+	// has passed it and "new" on the user's map; a land opened for it gets its stars, then the loading popup goes.
+	public void updateStarStage (JSONObject json) {
+		stars = json;
+		foreach(Button_MapSelect button in stageParent.GetComponentsInChildren<Button_MapSelect>(true))
+		{
+			int star = 0;
+			foreach(JSONObject item in json.list)
+			{
+				if((int)item["map"].n == button.map)
+					star += (int)item["star"].n;
+			}
+			button.ShowStar(star);
+			button.ShowFlag(userMap);
+			button.ShowNew(button.map == userMap);
+		}
+		if(!refresh) return;
+		refresh = false;
+		updateStageJson(selectedMap);
 		GameObject loading = GameObject.Find("POP_LOADING(Clone)");
 		if(loading != null)
 			Destroy(loading);
