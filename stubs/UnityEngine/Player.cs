@@ -138,14 +138,13 @@ namespace UnityEngine
 			} else if (cmd == "drag" && a.Count > 1) {
 				List<Vector3> points = new List<Vector3>();
 				for (int i = 1; i < a.Count; i++) {
-					string[] xy = a[i].Split(',');
+					GameObject target = Find(a[i]);
+					string[] xy = (target != null ? TouchPoint(target) ?? "" : a[i]).Split(',');
 					float x, y;
 					if (xy.Length == 2 && float.TryParse(xy[0], NumberStyles.Float, CultureInfo.InvariantCulture, out x) && float.TryParse(xy[1], NumberStyles.Float, CultureInfo.InvariantCulture, out y)) {
 						points.Add(new Vector3(x, y, 0));
-					} else if (Find(a[i]) != null) {
-						points.Add(ScreenPoint(Find(a[i])));
 					} else {
-						o.AppendLine("no such object: " + a[i]);
+						o.AppendLine((target != null ? "no touch reaches: " : "no such object: ") + a[i]);
 						return;
 					}
 				}
@@ -248,12 +247,34 @@ namespace UnityEngine
 			return null;
 		}
 
-		static Vector3 ScreenPoint(GameObject g)
+		// "x,y": a screen point in whole pixels, searched ring by ring out from the object's centre to the edge of its
+		// collider (12 pixels at most), where a touch lands on that collider, i.e. Physics2D.Linecast there finds it
+		// first, as the game's touches do; null when other colliders cover it there.
+		public static string TouchPoint(GameObject g)
 		{
 			Collider2D col = Touchable(g);
-			Vector3 w = col != null ? (Vector3)col.center : g.transform.position;
 			Camera cam = Camera.main;
-			return cam != null ? cam.WorldToScreenPoint(w) : w;
+			if (col == null || cam == null) {
+				return null;
+			}
+			float extent = col.Radius();
+			foreach (Vector2 corner in col.Corners() ?? new Vector2[0]) {
+				extent = Math.Max(extent, Vector2.Distance(corner, col.center));
+			}
+			Vector3 c = cam.WorldToScreenPoint(col.center);
+			int cx = (int)Math.Round(c.x), cy = (int)Math.Round(c.y);
+			int reach = (int)Math.Min(12, Math.Ceiling(cam.WorldToScreenPoint(col.center + new Vector2(extent, 0)).x - c.x));
+			for (int r = 0; r <= reach; r++) {
+				for (int dx = -r; dx <= r; dx++) {
+					for (int dy = -r; dy <= r; dy += Math.Abs(dx) == r ? 1 : 2 * r) {
+						Vector3 w = cam.ScreenToWorldPoint(new Vector3(cx + dx, cy + dy, 0));
+						if (Physics2D.Linecast(w, w).collider == col) {
+							return (cx + dx) + "," + (cy + dy);
+						}
+					}
+				}
+			}
+			return null;
 		}
 
 		static void Show(Transform t, int depth, StringBuilder o)
@@ -269,8 +290,8 @@ namespace UnityEngine
 				}
 			}
 			if (Touchable(t.go) != null) {
-				Vector3 p = ScreenPoint(t.go);
-				o.Append("  @(").Append(Math.Round(p.x)).Append(',').Append(Math.Round(p.y)).Append(')');
+				string p = TouchPoint(t.go);
+				o.Append(p != null ? "  @(" + p + ")" : "  covered");
 			}
 			o.AppendLine();
 			foreach (Transform c in t.children) {

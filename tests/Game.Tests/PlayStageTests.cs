@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -41,26 +40,11 @@ public abstract class BoardTest : GameTest
 		return GameObject.Find("Marbles").GetComponentsInChildren<Gameplay_Marble>().ToList();
 	}
 
-	// A screen point where a touch lands on this marble, or null.
-	protected static string Point(Gameplay_Marble m)
-	{
-		for (int dx = 0; dx < 10; dx++) {
-			for (int s = -1; s < 2; s += 2) {
-				Vector3 w = m.transform.position + new Vector3(s * dx * 2f / 1280, 0, 0);
-				if (Physics2D.Linecast(w, w).collider == m.GetComponent<Collider2D>()) {
-					Vector3 p = Camera.main.WorldToScreenPoint(w);
-					return p.x.ToString(CultureInfo.InvariantCulture) + "," + p.y.ToString(CultureInfo.InvariantCulture);
-				}
-			}
-		}
-		return null;
-	}
-
 	// n touchable marbles of one colour (as the game compares them), each within the chain range of the one before;
 	// no item unless it is the one asked for.
 	protected static List<Gameplay_Marble> Chain(int n, Gameplay_Marble with = null, Func<List<Gameplay_Marble>, bool> ok = null)
 	{
-		List<Gameplay_Marble> all = Board().Where(m => m.tag != "Untagged" && m.CanHit() && (!m.IsItem() || m == with) && Point(m) != null).ToList();
+		List<Gameplay_Marble> all = Board().Where(m => m.tag != "Untagged" && m.CanHit() && (!m.IsItem() || m == with) && Player.TouchPoint(m.gameObject) != null).ToList();
 		return Extend(new List<Gameplay_Marble>(), all, n, with, ok);
 	}
 
@@ -83,7 +67,7 @@ public abstract class BoardTest : GameTest
 	// Holds a touch over the marbles (the last one twice, as a finger rests), lets go and waits for the board to settle.
 	protected void Drag(IEnumerable<Gameplay_Marble> marbles)
 	{
-		List<string> points = marbles.Select(Point).ToList();
+		List<string> points = marbles.Select(m => Player.TouchPoint(m.gameObject)).ToList();
 		Do("drag " + string.Join(" ", points) + " " + points[points.Count - 1]);
 		Player.Wait(1.5f);
 	}
@@ -125,7 +109,7 @@ public class PlayStageTests : BoardTest
 	{
 		Play(1, 1);
 		List<Gameplay_Marble> two = Chain(2);
-		Gameplay_Marble other = Board().First(m => !m.IsSameColor(two[0]) && !m.IsItem() && Point(m) != null && Vector2.Distance(m.transform.position, two[1].transform.position) <= 0.2f);
+		Gameplay_Marble other = Board().First(m => !m.IsSameColor(two[0]) && !m.IsItem() && Player.TouchPoint(m.gameObject) != null && Vector2.Distance(m.transform.position, two[1].transform.position) <= 0.2f);
 		Drag(two);
 		Drag(two.Concat(new Gameplay_Marble[] { other }));
 		Assert.True(two.All(m => m != null) && other != null);

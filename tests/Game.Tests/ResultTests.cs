@@ -48,7 +48,7 @@ public class ResultTests : BoardTest
 	// The longest run of one colour on the board, each touchable marble within the chain range of the one before.
 	static List<Gameplay_Marble> Run()
 	{
-		List<Gameplay_Marble> all = Board().Where(m => m.tag != "Untagged" && m.CanHit() && !m.IsItem() && Point(m) != null)
+		List<Gameplay_Marble> all = Board().Where(m => m.tag != "Untagged" && m.CanHit() && !m.IsItem() && Player.TouchPoint(m.gameObject) != null)
 			.OrderBy(m => m.transform.position.x).ToList(), best = null;
 		foreach (Gameplay_Marble first in all) {
 			List<Gameplay_Marble> c = new List<Gameplay_Marble> { first };
