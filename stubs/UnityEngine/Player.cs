@@ -96,6 +96,7 @@ namespace UnityEngine
 					Tick();
 				}
 			}
+			Broadcast("OnApplicationQuit");
 			clock = null;
 			console = Console.Out;
 		}
@@ -162,11 +163,7 @@ namespace UnityEngine
 				Tick();
 				Input.acceleration = Vector3.zero;
 			} else if (cmd == "background") {
-				foreach (MonoBehaviour m in Object.FindObjectsOfType(typeof(MonoBehaviour))) {
-					if (m.live) {
-						Scene.Call(m, "OnApplicationPause", false, true);
-					}
-				}
+				Broadcast("OnApplicationPause", false, true);
 			} else if (cmd == "wait" && a.Count > 1) {
 				Wait(float.Parse(a[1], CultureInfo.InvariantCulture));
 			} else if (cmd == "quit") {
@@ -197,6 +194,16 @@ namespace UnityEngine
 				c.GetType().GetMethod("Submit").Invoke(c, null);
 			} else {
 				o.AppendLine("commands: show, click PATH, type PATH TEXT, submit PATH, select PATH VALUE, drag A B C ..., tilt Z, background, wait SECONDS, quit");
+			}
+		}
+
+		// A message to every live script, as the player sends OnApplicationPause and OnApplicationQuit.
+		static void Broadcast(string name, object arg = null, bool hasArg = false)
+		{
+			foreach (MonoBehaviour m in Object.FindObjectsOfType(typeof(MonoBehaviour))) {
+				if (m.live) {
+					Scene.Call(m, name, arg, hasArg);
+				}
 			}
 		}
 

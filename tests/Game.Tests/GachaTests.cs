@@ -3,8 +3,8 @@ using Xunit;
 
 public class GachaTests : GameTest
 {
-	// The push shows the server's draw (new, then one the user has: level up); close -> slots; an open slot reopens
-	// the slot screen, a locked one opens the buy-slot popup.
+	// The push (pressed twice, one draw) shows the server's draw (new, then one the user has: level up); close ->
+	// slots; an open slot reopens the slot screen, a locked one opens the buy-slot popup.
 	[Fact]
 	public void DrawThenChooseSlot()
 	{
@@ -12,6 +12,7 @@ public class GachaTests : GameTest
 		LoginAsGuest();
 		Draw();
 		Assert.Equal("Charlot Lv.1", Text("SCR_GACHAPRINCESS/Name"));
+		Assert.Contains("\"coin\":700", server.Handle("GetUser|{\"id\":1001}"));
 		Assert.True(Shown("SCR_GACHAPRINCESS/New") && !Shown("SCR_GACHAPRINCESS/LevelUp"));
 		Do("click SCR_GACHAPRINCESS/Close");
 		GameObject slots = Player.Find("SCR_SLOTPRINCESS");
@@ -35,6 +36,7 @@ public class GachaTests : GameTest
 	{
 		Do("click SCR_MAINMENU/GachaButton");
 		Player.Step();
+		Do("click SCR_GACHA/Push");
 		Do("click SCR_GACHA/Push");
 		WaitFor(() => Shown("SCR_GACHAPRINCESS"));
 	}

@@ -1,6 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
+using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -12,6 +16,9 @@ public abstract class GameTest : IDisposable
 {
 	protected GameServer.Server server;
 	protected string dataPath;
+	protected List<string> sent = new List<string>();
+	List<string> refused = new List<string>();
+	TcpListener proxy;
 
 	protected GameTest()
 	{
@@ -45,6 +52,45 @@ public abstract class GameTest : IDisposable
 		WaitFor(() => Shown("POP_ANNOUNCEMENT(Clone)"));
 		Do("click POP_ANNOUNCEMENT(Clone)/Panel/Buttons/Close");
 		Player.Step();
+	}
+
+	// Puts a proxy between the game and the server (before Start): it keeps the lines the game sends, and answers each
+	// request named here once with an error instead of passing it on.
+	protected void Proxy(params string[] refuse)
+	{
+		refused.AddRange(refuse);
+		proxy = new TcpListener(IPAddress.Loopback, 0);
+		proxy.Start();
+		Environment.SetEnvironmentVariable("GAME_SERVER_PORT", ((IPEndPoint)proxy.LocalEndpoint).Port.ToString());
+		Background(() => {
+			for (TcpClient game; (game = proxy.AcceptTcpClient()) != null; ) {
+				StreamWriter toGame = new StreamWriter(game.GetStream()) { AutoFlush = true, NewLine = "\n" };
+				TcpClient up = new TcpClient("127.0.0.1", server.Port);
+				StreamWriter toServer = new StreamWriter(up.GetStream()) { AutoFlush = true, NewLine = "\n" };
+				Background(() => Pass(new StreamReader(up.GetStream()), l => { lock (toGame) toGame.WriteLine(l); }));
+				Background(() => Pass(new StreamReader(game.GetStream()), l => {
+					lock (sent) sent.Add(l);
+					string key = l.Split('|')[0];
+					if (!refused.Remove(key)) {
+						toServer.WriteLine(l);
+					} else lock (toGame) {
+						toGame.WriteLine(key + "error|{\"status\":\"error\",\"code\":\"Refused\",\"message\":\"No " + key + " now.\"}");
+					}
+				}));
+			}
+		});
+	}
+
+	static void Pass(StreamReader from, Action<string> line)
+	{
+		for (string l; (l = from.ReadLine()) != null; ) {
+			line(l);
+		}
+	}
+
+	static void Background(Action a)
+	{
+		new Thread(() => { try { a(); } catch (Exception) { } }) { IsBackground = true }.Start();
 	}
 
 	protected string Do(string command)
@@ -81,6 +127,9 @@ public abstract class GameTest : IDisposable
 	{
 		Player.Reset();
 		server.Stop();
+		if (proxy != null) {
+			proxy.Stop();
+		}
 		try { Directory.Delete(dataPath, true); } catch (IOException) { }
 	}
 }

@@ -36,6 +36,54 @@ public class LoginTests : GameTest
 		AssertNoErrors();
 	}
 
+	// A Facebook profile without an email: the login is kept for the next start.
+	[Fact]
+	public void FacebookWithoutEmailKeepsTheLogin()
+	{
+		string profile = System.IO.Path.Combine(dataPath, "profile.json");
+		System.IO.File.WriteAllText(profile, "{\"id\": \"2\", \"name\": \"No Mail\", \"gender\": \"male\"}");
+		System.Environment.SetEnvironmentVariable("FB_PROFILE", profile);
+		Start();
+		Do("click SCR_LOGIN/Start");
+		Do("click POP_LOGIN/Facebook");
+		WaitFor(() => Shown("SCR_MAINMENU"));
+		Start();
+		Do("click SCR_LOGIN/Start");
+		WaitFor(() => Shown("SCR_MAINMENU"));
+		AssertNoErrors();
+	}
+
+	// The server refuses the login: its message, and OK logs in again.
+	[Fact]
+	public void RefusedLoginShowsTheMessage()
+	{
+		Proxy("Login");
+		Start();
+		Do("click SCR_LOGIN/Start");
+		Do("click POP_LOGIN/Guest");
+		WaitFor(() => Shown("POP_ERROR(Clone)"));
+		Assert.Equal("No Login now.", Text("POP_ERROR(Clone)/Message"));
+		Do("click POP_ERROR(Clone)/OK");
+		WaitFor(() => Shown("SCR_MAINMENU"));
+		AssertNoErrors();
+	}
+
+	// A stamina spent comes back on the menu a minute later.
+	[Fact]
+	public void StaminaComesBack()
+	{
+		Start();
+		LoginAsGuest();
+		server.Handle("StartStage|{\"id\":1001,\"map\":1,\"stage\":1}");
+		Start();
+		Do("click SCR_LOGIN/Start");
+		WaitFor(() => Shown("SCR_MAINMENU"));
+		Assert.Equal("4/5", Text("SCR_MAINMENU/Stamina"));
+		Player.Wait(61);
+		Assert.Equal("5/5", Text("SCR_MAINMENU/Stamina"));
+		AssertNoErrors();
+	}
+
 	// Not logged in to Facebook: the prefs are wiped and the game stays at the login popup.
 	[Fact]
 	public void FacebookWithoutProfileStaysAtLogin()

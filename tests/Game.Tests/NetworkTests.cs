@@ -60,7 +60,8 @@ public class NetworkTests : GameTest
 	}
 
 	// A stage's end with the server gone: the request times out after 11 s; OK sends it again (it carries "logid" by then),
-	// six tries end in the retry form, and Retry, with the server back, sends it and the result comes.
+	// six tries end in the retry form, and Retry, with the server back by the sixth try, sends it and the result comes
+	// with no retry form; a continue that carries its log id is sent too.
 	[Fact]
 	public void FinishStageRetriedUntilServerIsBack()
 	{
@@ -77,11 +78,16 @@ public class NetworkTests : GameTest
 		Do("click POP_ERROR(Clone)/OK");
 		WaitFor(() => Shown("POP_ERROR(Clone)/Retry"), 20);
 		Assert.False(Shown("POP_ERROR(Clone)/OK") || Shown("POP_BLANK(Clone)"));
-		server.Listen();
 		Do("click POP_ERROR(Clone)/Retry");
+		Player.Wait(6);
+		server.Listen();
 		WaitFor(() => result != null);
 		Assert.Equal(1, result["success"].n);
 		WaitFor(() => !Shown("POP_BLANK(Clone)"));
+		Assert.False(Shown("POP_ERROR(Clone)"));
+		JSONObject continued = null;
+		cm.RequestRetry("ContinueGame", null, JSONObject.Create("{\"logid\":" + log["id"].n + "}"), delegate(JSONObject j) { continued = j; }, null);
+		WaitFor(() => continued != null);
 		AssertNoErrors();
 	}
 }

@@ -13,10 +13,12 @@ public class StageTests : GameTest
 		Player.Step();
 	}
 
-	// Issue 10: map 1 stage 1 as a new user: rules and story, the shop, one item bought, the tutorial, the stage.
+	// Issue 10: map 1 stage 1 as a new user: rules and story, the shop, one item bought, the tutorial, the stage
+	// (started with the item).
 	[Fact]
 	public void StartStageWithItem()
 	{
+		Proxy();
 		Start();
 		LoginAsGuest();
 		OpenMap1();
@@ -36,6 +38,7 @@ public class StageTests : GameTest
 		Assert.Contains("\"coin\":850", server.Handle("GetUser|{\"id\":1001}"));
 		Do("click POP_TUTORIAL(Clone)/Panel/OK");
 		WaitFor(() => Shown("SCR_GAMEPLAY") && Gameplay_Stage.GetInstance() != null && Gameplay_Stage.GetInstance().timer.timeRemaining > 60);
+		Assert.Contains(sent, l => l.StartsWith("StartStage|{\"itemid\":[10]"));
 		AssertNoErrors();
 	}
 

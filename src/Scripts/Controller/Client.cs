@@ -69,7 +69,7 @@ public class Client : MonoBehaviour {
 		}
 	}
 
-	void onApplicationClose(){
+	void OnApplicationQuit(){
 		tcp.closeSocket();
 	}
 	
@@ -151,8 +151,9 @@ public class Client : MonoBehaviour {
 	}
 
 	public void ContinueGame(JSONObject json, ResponseCallback callback){
-		if(userinfoJson.HasField("gamelogid") && !json.HasField("logid")){
-			json.AddField("logid", userinfoJson["gamelogid"]);
+		if(userinfoJson.HasField("gamelogid")){
+			if(!json.HasField("logid"))
+				json.AddField("logid", userinfoJson["gamelogid"]);
 			PrepareMsg("ContinueGame", string.Empty, json, callback);
 		}
 	}
@@ -297,7 +298,7 @@ public class Client : MonoBehaviour {
 			}
 			yield return new WaitForSeconds(0.5f*minVal);
 			minVal++;
-			if(minVal > 6 && prefix == "FinishStage"){
+			if(minVal > 6 && prefix == "FinishStage" && !connected){
 				ClientManagement tmp = ClientManagement.GetInstance();
 				tmp.EndLoading();
 				tmp.createPopup("Connection Error", "Failed to connect with server.", delegate {retry(prefix, table, inputJson, callback);}, false);
@@ -420,7 +421,7 @@ public class Client : MonoBehaviour {
 				JSONObject json = new JSONObject(split[1]);			
 
 				if(json){
-					if(key.StartsWith("Login")){
+					if(key.StartsWith("Login") && json.HasField("id")){
 						userinfoJson.AddField("id", Convert.ToInt32(json["id"].n));
 						while(queuedMsg.Count > 0){
 							MsgArguments arg = queuedMsg.Dequeue();

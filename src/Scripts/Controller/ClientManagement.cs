@@ -126,7 +126,7 @@ public class ClientManagement : MonoBehaviour {
 		if(!invariants.ContainsKey("Stamina")){
 			client.GetAll("Stamina", delegate(JSONObject json){							   	StandardCallback(json, RetrieveInvariants, 
 												delegate(JSONObject successJson){
-													invariants.Add("Stamina", successJson);										checkForAnnouncements(entries);
+													invariants["Stamina"] = successJson;										checkForAnnouncements(entries);
 												});}
 			);
 		}	
@@ -134,7 +134,7 @@ public class ClientManagement : MonoBehaviour {
 		if(!invariants.ContainsKey("ScoringMetric")){
 			client.GetAll("ScoringMetric", delegate(JSONObject json){
 				StandardCallback(json, RetrieveInvariants, delegate(JSONObject successJson){
-					invariants.Add("ScoringMetric", successJson);
+					invariants["ScoringMetric"] = successJson;
 					checkForAnnouncements(entries);});}
 			);
 		}

@@ -90,8 +90,6 @@ public class Controller_Facebook : MonoBehaviour
 			}
 			else
 			{
-				PlayerPrefs.DeleteAll();
-
 				jsonParam.AddField("email", string.Empty);
 			}
 

@@ -9,6 +9,7 @@ public class Controller_Gahca : Controller {
 	public Animator Shaking;
 		
 	public bool bOnPressed=false;
+	private bool bRequested=false;
 
 	public float timeCount = 1;
 	
@@ -82,10 +83,11 @@ public class Controller_Gahca : Controller {
 	public void OnPushPress()
 	{
 		bOnPressed = true;
-		if(coroutine == null)
+		if(coroutine == null && !bRequested)
 		{
+			bRequested = true;
 			SoundManagement.GetInstance().StartSFX("GG_SFX_Gacha_01", false);
-			controller.Request("GetGachaponNormal", null, stageJson, updateGacha, null);
+			controller.Request("GetGachaponNormal", null, stageJson, updateGacha, delegate { bRequested = false; });
 		}
 	}
 

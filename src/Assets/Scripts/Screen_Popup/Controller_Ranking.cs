@@ -126,6 +126,7 @@ public class Controller_Ranking : Controller
         if (dataJson == null) { return; }
         
         Inactive();
+        SoundManagement.GetInstance().PopBGM();
         Active(null);
     }
 

@@ -229,7 +229,7 @@ public class Controller_ShopGameItemEx : Controller
         JSONObject payload = JSONObject.Create();
         payload.AddField("itemid", cartJson);
         payload.Merge(stageJson);
-        controller.Request("StartStage", null, stageJson, StartStageCallback, FailedCallback);
+        controller.Request("StartStage", null, payload, StartStageCallback, FailedCallback);
     }
 
     public void StartStage2(JSONObject json)
@@ -242,7 +242,7 @@ public class Controller_ShopGameItemEx : Controller
         payload.AddField("itemid", cartJson);
         payload.Merge(stageJson);
         
-        controller.Request("StartStage", null, stageJson, StartStageCallback, FailedCallback);
+        controller.Request("StartStage", null, payload, StartStageCallback, FailedCallback);
     }
 
     private void StartStageCallback(JSONObject json)

@@ -129,6 +129,7 @@ public class MainMenu_Timer : MonoBehaviour
 			return;
 		}
 		
+		stamina++;
 		_staminaLabel.text = stamina + "/" + maxStamina;
 		
 		
