@@ -95,7 +95,7 @@ public class Princess_Skill_DestoryRandom : Princess_Skill_Base
 					SoundManagement.GetInstance().StartSFX(SFX_Const.GG_SFX_Princess_06, false, 1.0f);
 					go.transform.parent = marble.transform;
 					go.transform.position = Vector3.zero;
-					go.transform.localPosition = Vector3.one;
+					go.transform.localPosition = Vector3.zero;
 				}
 			}
 

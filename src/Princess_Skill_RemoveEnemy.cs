@@ -84,7 +84,7 @@ public class Princess_Skill_RemoveEnemy : Princess_Skill_Base
 				SoundManagement.GetInstance().StartSFX(SFX_Const.GG_SFX_Princess_03, false, 1.0f);
 				go.transform.parent = enemy.transform;
 				go.transform.position = Vector3.zero;
-				go.transform.localPosition = Vector3.one;
+				go.transform.localPosition = Vector3.zero;
 			}
 
 			yield return new WaitForSeconds (1.0f);

@@ -79,7 +79,7 @@ public class Princess_Skill_RemoveIce : Princess_Skill_Base
 				GameObject go = PlayEffect("DestroyEnemy_Circle", 1.0f);
 				go.transform.parent = enemy.transform;
 				go.transform.position = Vector3.zero;
-				go.transform.localPosition = Vector3.one;
+				go.transform.localPosition = Vector3.zero;
 			}
 
 			yield return new WaitForSeconds (1.0f);

@@ -15,6 +15,17 @@ public abstract class BoardTest : GameTest
 	// team: the GetTeamList answer given to the screen before the server's (which then changes nothing).
 	protected void Play(int map, int no, Action<JSONObject> tweak = null, JSONObject team = null)
 	{
+		Enter(map, no, tweak);
+		if (team != null) {
+			ScreenManagement.GetInstance().screen.GetComponent<Controller_GameplayEx>().Success(team);
+		}
+		WaitFor(() => (stage = Gameplay_Stage.GetInstance()) != null && stage.Currentmarble == 45);
+		Player.Step();
+	}
+
+	// The gameplay screen of the stage, as the shop opens it.
+	protected void Enter(int map, int no, Action<JSONObject> tweak = null)
+	{
 		Start();
 		LoginAsGuest();
 		JSONObject s = new JSONObject(), answer = null;
@@ -28,11 +39,6 @@ public abstract class BoardTest : GameTest
 		}
 		UnityEngine.Random.seed = 1;
 		ScreenManagement.GetInstance().ChangeScreen(map == 0 ? "SCR_GAMEPLAYADV" : "SCR_GAMEPLAY", answer);
-		if (team != null) {
-			ScreenManagement.GetInstance().screen.GetComponent<Controller_GameplayEx>().Success(team);
-		}
-		WaitFor(() => (stage = Gameplay_Stage.GetInstance()) != null && stage.Currentmarble == 45);
-		Player.Step();
 	}
 
 	protected static List<Gameplay_Marble> Board()
@@ -100,6 +106,21 @@ public class PlayStageTests : BoardTest
 		Player.Step();
 		Do("click POP_CONTINUE(Clone)/Panel/Buttons/Cancel");
 		Assert.True(Shown("SCR_MAINMENU"));
+		AssertNoErrors();
+	}
+
+	// The team list refused: the server's message, and OK starts the stage without the team.
+	[Fact]
+	public void StageStartsWithoutTheTeamList()
+	{
+		Proxy("GetTeamList");
+		Enter(1, 1);
+		WaitFor(() => Shown("POP_ERROR(Clone)"));
+		Assert.Equal("No GetTeamList now.", Text("POP_ERROR(Clone)/Message"));
+		Do("click POP_ERROR(Clone)/OK");
+		WaitFor(() => (stage = Gameplay_Stage.GetInstance()) != null && stage.Currentmarble == 45);
+		Drag(Chain(3));
+		Assert.Equal(90, stage.scoreBar.currentScore);
 		AssertNoErrors();
 	}
 

@@ -28,8 +28,8 @@ public class PrincessSkillTests : BoardTest
 		return team;
 	}
 
-	// The new user's team in stage 1-1: Natalie turns the marbles within 0.2 of the centre red, three times and no
-	// more; Caroline stops the clock for 3 s; Amorette puts a coin in every marble for 6 s.
+	// The new user's team in stage 1-1: Natalie turns the marbles within 0.2 of the centre red, three times, each after
+	// her 10 s delay, and no more; Caroline stops the clock for 3 s; Amorette puts a coin in every marble for 6 s.
 	[Fact]
 	public void UsePrincessSkills()
 	{
@@ -39,6 +39,13 @@ public class PrincessSkillTests : BoardTest
 			Use(1);
 			Assert.Equal(i.ToString(), Text(Screen + "Princess1/Uses"));
 			Assert.True(Board().Where(m => m.transform.position.magnitude < 0.19f).All(m => m.Color == "Red" && m.marble.spriteName == "GG_OBJ_CYS_RED"));
+			if (i == 2) {
+				Use(1);
+				Assert.Equal("2", Text(Screen + "Princess1/Uses"));
+			}
+			if (i > 0) {
+				Player.Wait(7);
+			}
 		}
 		Assert.Equal(3, stage.Turn());
 		Assert.Null(GameObject.Find(Screen + "Princess1").GetComponent<UISprite>().Describe());

@@ -92,6 +92,7 @@ public class Localization_Tutorial : MonoBehaviour {
 			princess13.atlas = myaAtlas2;
 			princess14.atlas = myaAtlas2;
 			princess15.atlas = myaAtlas2;
+			monster16.atlas = myaAtlas2;
 		}
 		else
 		{

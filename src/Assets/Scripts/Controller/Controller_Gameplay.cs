@@ -110,7 +110,7 @@ public class Controller_Gameplay : Controller {
 
     private IEnumerator DropMarbles(int count)
     {
-        for (int i = 0; i < count; i++)
+        for (int i = 0; i < count && marbleScene.Count < maxMarble; i++)
         {
             GameObject marble = CreateMarble();
 

@@ -88,7 +88,7 @@ public class Controller_GameplayEx : Controller
 
     public void Failed(JSONObject json)
     {
-
+        Success(json);
     }
 
     public void Success(JSONObject json)

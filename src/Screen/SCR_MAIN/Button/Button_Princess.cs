@@ -51,6 +51,7 @@ public class Button_Princess : MonoBehaviour {
 		{
 			hitNum -= 1;
 			bActive = false;
+			timerefresh = 0;
 			//ALl out
 			if(princess_skill == Princess_Const.PRINCESS_SKILL.Princess_Skill_AllOut)
 			{

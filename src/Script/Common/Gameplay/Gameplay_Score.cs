@@ -67,7 +67,7 @@ public class Gameplay_Score : MonoBehaviour {
     static public int damage = 0;
     public void IncreaseScore(int count) {
         marbleNum = count;
-        if (scoreTable.list.Count > count && count != 0) {
+        if (scoreTable.list.Count >= count && count != 0) {
 
             JSONObject temp = (JSONObject)scoreTable.list[count-1];
             float tmpScore = temp["total_point"].n;

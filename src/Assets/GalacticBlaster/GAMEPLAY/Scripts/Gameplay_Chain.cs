@@ -44,6 +44,6 @@ public class Gameplay_Chain : MonoBehaviour {
 
         float angleSign = Mathf.Sign( Vector3.Cross(transform.parent.up, Vector3.up).z );
         float angle = Vector3.Angle(transform.parent.up, Vector3.up);
-        transform.localPosition = transform.parent.position + Quaternion.AngleAxis(angleSign * angle, Vector3.forward) * (new Vector2(0, 1) * 100);
+        transform.localPosition = Quaternion.AngleAxis(angleSign * angle, Vector3.forward) * (new Vector2(0, 1) * 100);
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Random = UnityEngine.Random;
 public class MarbleManagement
@@ -527,7 +528,7 @@ public class MarbleManagement
 		
 		SoundManagement.GetInstance().StartSFX("GG_SFX_Marble_Drop_01",false, 0.5f);
 		for(int i=0; i < count; i++){
-			if (marbleScene.Count <= Gameplay_Stage.GetInstance().MaxMarble){
+			if (marbleScene.Count < Gameplay_Stage.GetInstance().MaxMarble){
 				plus++;
 				if (plus >= 900){
 					plus = 0;
@@ -642,6 +643,7 @@ public class MarbleManagement
 		{
 			DestroyMarble(marbleObject);
 		}
+		checkMarble.Clear();
 	}
 
 	public void ClearColor(int color)
@@ -654,7 +656,7 @@ public class MarbleManagement
 				if(colorProbability[k] != 0){
 					colorProbability[k] = 0;
 					break;
-				}else{
+				}else if(colorProbability.Values.Any(v => v != 0)){
 					ClearColor(color);
 					break;
 				}

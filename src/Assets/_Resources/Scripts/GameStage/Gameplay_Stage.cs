@@ -146,7 +146,7 @@ public class Gameplay_Stage : StateMachineBase
 	public void Start ()
 	{
 		// Start Bgm
-		SoundManagement.GetInstance().StartBGM("GG_BGM_Gameplay_01", true, 1f);
+		SoundManagement.GetInstance().StartBGM(stageBGM, true, 1f);
 	}
 	
 	// Update is called once per frame
@@ -629,7 +629,7 @@ public class Gameplay_Stage : StateMachineBase
 		ItemShop_Management.getInstance().BeginGame();
 
 		// Sound
-		sc.StartBGM("GG_BGM_Gameplay_01", true, 1f);
+		sc.StartBGM(stageBGM, true, 1f);
 		if (controller.map == 0)
 		{
 			if (controller.stage == 4 || controller.stage == 5 || controller.stage == 14 || controller.stage == 19)
