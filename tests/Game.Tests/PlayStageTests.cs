@@ -19,6 +19,12 @@ public abstract class BoardTest : GameTest
 		if (team != null) {
 			ScreenManagement.GetInstance().screen.GetComponent<Controller_GameplayEx>().Success(team);
 		}
+		WaitForBoard();
+	}
+
+	// The board of 45 marbles dropped, and a frame.
+	protected void WaitForBoard()
+	{
 		WaitFor(() => (stage = Gameplay_Stage.GetInstance()) != null && stage.Currentmarble == 45);
 		Player.Step();
 	}
@@ -118,7 +124,7 @@ public class PlayStageTests : BoardTest
 		WaitFor(() => Shown("POP_ERROR(Clone)"));
 		Assert.Equal("No GetTeamList now.", Text("POP_ERROR(Clone)/Message"));
 		Do("click POP_ERROR(Clone)/OK");
-		WaitFor(() => (stage = Gameplay_Stage.GetInstance()) != null && stage.Currentmarble == 45);
+		WaitForBoard();
 		Drag(Chain(3));
 		Assert.Equal(90, stage.scoreBar.currentScore);
 		AssertNoErrors();

@@ -34,8 +34,7 @@ public class ResultTests : BoardTest
 		WaitFor(() => Shown("POP_TUTORIAL(Clone)"));
 		UnityEngine.Random.seed = 1;
 		Do("click POP_TUTORIAL(Clone)/Panel/OK");
-		WaitFor(() => (stage = Gameplay_Stage.GetInstance()) != null && stage.Currentmarble == 45);
-		Player.Step();
+		WaitForBoard();
 		while (stage.scoreBar.currentScore < score) {
 			List<Gameplay_Marble> chain = Run();
 			Assert.True(chain != null && chain.Count > 2, "no chain on the board");
