@@ -3,7 +3,7 @@ using Xunit;
 
 public class LoginTests : GameTest
 {
-	// Issue 7: title -> login popup -> guest -> main menu with the server's stamina; the next start logs in from the title.
+	// Title -> login popup -> guest -> main menu with the server's stamina; the next start logs in from the title.
 	[Fact]
 	public void GuestLoginThenTitleLogsIn()
 	{
@@ -19,7 +19,7 @@ public class LoginTests : GameTest
 		AssertNoErrors();
 	}
 
-	// Issue 8: Facebook login opens the main menu for the profile's user; the next start's title click logs in as them again.
+	// Facebook login opens the main menu for the profile's user; the next start's title click logs in as them again.
 	[Fact]
 	public void FacebookLoginThenTitleLogsIn()
 	{

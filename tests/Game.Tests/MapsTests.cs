@@ -12,7 +12,7 @@ public class MapsTests : GameTest
 		server.Handle("FinishStage|{\"id\":" + id + ",\"logid\":" + log + ",\"score\":99999}");
 	}
 
-	// Issue 9: map 1 opens up to the progress; with land 2 reached, the world map shows each map's stars, flag and
+	// Map 1 opens up to the progress; with land 2 reached, the world map shows each map's stars, flag and
 	// "new" and a land opened from it or from the land before it shows the server's stars; back to the world map with
 	// the spin button; the adventure menu; the stamina label and countdown.
 	[Fact]

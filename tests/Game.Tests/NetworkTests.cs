@@ -3,7 +3,7 @@ using Xunit;
 
 public class NetworkTests : GameTest
 {
-	// Issue 20: guest login with the server down shows the connection error; OK retries and, with the server up, reaches the menu.
+	// Guest login with the server down shows the connection error; OK retries and, with the server up, reaches the menu.
 	[Fact]
 	public void GuestLoginRetriesUntilServerIsUp()
 	{

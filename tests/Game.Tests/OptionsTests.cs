@@ -11,7 +11,7 @@ public class OptionsTests : GameTest
 		return Do("show").Contains("music: GG_BGM_Main_menu_01");
 	}
 
-	// Issue 17: music off and Thai kept over a restart; music on again plays the screen's music; information shows
+	// Music off and Thai kept over a restart; music on again plays the screen's music; information shows
 	// the announcements; errors come in Thai.
 	[Fact]
 	public void ChangeOptions()

@@ -3,7 +3,7 @@ using Xunit;
 
 public class QuitTests : GameTest
 {
-	// Issue 19: the quit popup asks in the chosen language (Thai from the prefs); Cancel returns to the menu, OK quits.
+	// The quit popup asks in the chosen language (Thai from the prefs); Cancel returns to the menu, OK quits.
 	[Fact]
 	public void QuitAsksThenQuits()
 	{

@@ -61,7 +61,7 @@ public class ResultTests : BoardTest
 		return best;
 	}
 
-	// Issue 13: stage 1-1 won with three stars: the score, stars and coins the server counted, the coin bonus; the
+	// Stage 1-1 won with three stars: the score, stars and coins the server counted, the coin bonus; the
 	// gift's princess; Close goes back to the main menu with land 1 open and shows the perfect's diamonds.
 	[Fact]
 	public void FirstClearGivesPrincessAndPerfect()

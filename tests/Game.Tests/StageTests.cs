@@ -13,7 +13,7 @@ public class StageTests : GameTest
 		Player.Step();
 	}
 
-	// Issue 10: map 1 stage 1 as a new user: rules and story, the shop, one item bought, the tutorial, the stage
+	// Map 1 stage 1 as a new user: rules and story, the shop, one item bought, the tutorial, the stage
 	// (started with the item).
 	[Fact]
 	public void StartStageWithItem()
