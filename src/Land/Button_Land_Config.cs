@@ -42,22 +42,22 @@ public class Button_Land_Config : MonoBehaviour {
 	
 	public void SetStar(int stage, int star)
 	{
-		foreach(var kvp in starstage)
+		foreach(var stageStars in starstage)
 		{
-			kvp.star.Sort(delegate(GameObject x, GameObject y) {
+			stageStars.star.Sort(delegate(GameObject x, GameObject y) {
 				return x.name.CompareTo(y.name);
 			});
-			if(kvp.stage==stage) 
+			if(stageStars.stage==stage) 
 			{
-				for(int i=0; i<kvp.star.Count; i++)
+				for(int i=0; i<stageStars.star.Count; i++)
 				{
 					if(i<star)
 					{
-						kvp.star[i].SetActive(true);
+						stageStars.star[i].SetActive(true);
 					}
 					else
 					{
-						kvp.star[i].SetActive(false);
+						stageStars.star[i].SetActive(false);
 					}
 				}
 				break;

@@ -287,8 +287,8 @@ public class Client : MonoBehaviour {
 	}
 
 	IEnumerator tryOpenSocket(string prefix, string table, JSONObject inputJson, ResponseCallback callback){
-		int minVal = 1;
-		while(minVal < 7 && !connected){
+		int attempt = 1;
+		while(attempt < 7 && !connected){
 			if(tcp.isOpened() && prefix != "FinishStage"){
 				connected = true;
 			}
@@ -296,9 +296,9 @@ public class Client : MonoBehaviour {
 			else if(tcp.openSocket()){
 					connected = true;
 			}
-			yield return new WaitForSeconds(0.5f*minVal);
-			minVal++;
-			if(minVal > 6 && prefix == "FinishStage" && !connected){
+			yield return new WaitForSeconds(0.5f*attempt);
+			attempt++;
+			if(attempt > 6 && prefix == "FinishStage" && !connected){
 				ClientManagement tmp = ClientManagement.GetInstance();
 				tmp.EndLoading();
 				tmp.createPopup("Connection Error", "Failed to connect with server.", delegate {retry(prefix, table, inputJson, callback);}, false);

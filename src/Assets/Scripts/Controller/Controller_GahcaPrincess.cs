@@ -24,7 +24,7 @@ public class Controller_GahcaPrincess : Controller {
 			stageJson = json;
 			if(json.HasField("princess_id"))
 			{
-				String monster = json["name"].str;
+				String princessName = json["name"].str;
 				int princessId = Convert.ToInt32(json["princess_id"].n);
 				int princessLv = Convert.ToInt32(json["skill_lv"].n);
 				bool isLvUp= json["IsUpLv"].b;
@@ -34,13 +34,13 @@ public class Controller_GahcaPrincess : Controller {
 				princess_char.mainTexture = Resources.Load<Texture>(princess_char_load);
 			
 	         
-				if(string.IsNullOrEmpty(monster))
+				if(string.IsNullOrEmpty(princessName))
 				{
 					princess_name.text = string.Empty;
 				}
 				else
 				{
-					princess_name.text = string.Format("{0} Lv.{1}", monster, princessLv);
+					princess_name.text = string.Format("{0} Lv.{1}", princessName, princessLv);
 				} 
 
 		 
