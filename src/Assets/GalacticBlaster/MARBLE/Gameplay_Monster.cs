@@ -227,7 +227,7 @@ public class GGMarble_TimeStop : GGMarble_Base
     {
         Gameplay_Stage play = Gameplay_Stage.GetInstance();
 
-        play.AddTime(2.0f);
+        play.AddTime(Gameplay_Constants.IncreseTime);
 
         
         if (gameObject != null)

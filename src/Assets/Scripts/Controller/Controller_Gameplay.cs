@@ -134,13 +134,13 @@ public class Controller_Gameplay : Controller {
     {
         switch (enemy_id)
         {
-            case 1:
+            case (int)Gameplay_Constants.EnemyType.ENEMY_CHAIN:
                 sprite.spriteName = "Crystal Chain";
                 return true;
-            case 2:
+            case (int)Gameplay_Constants.EnemyType.ENEMY_ROCK:
                 sprite.spriteName = "Crystal Rock";
                 return true;
-            case 3:
+            case (int)Gameplay_Constants.EnemyType.ENEMY_ICE:
                 sprite.spriteName = "Crystal Ice";
                 return true;
             default: return false;

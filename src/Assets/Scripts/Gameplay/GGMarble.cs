@@ -223,7 +223,7 @@ public class GGMarble_Bomb:GGMarble_Color
 		if(Armor>0)
 		{
 			Gameplay_Stage stage = Gameplay_Stage.GetInstance();
-			stage.AddTime(-2.0f);
+			stage.AddTime(Gameplay_Constants.DecreseTime);
 			if(gameObject != null)
 			{
 				stage.destroyEffects.TimeDecrease(gameObject);

@@ -455,8 +455,8 @@ public class MarbleManagement
 
 			marbleSelected.Clear();
 			
-			chain.bDropDestroy2 = chain.Count >= 6;
-			chain.bDropDestroy4 = chain.Count >= 8;
+			chain.bDropDestroy2 = chain.Count >= Gameplay_Constants.MAXCHAINDROPDESTROY;
+			chain.bDropDestroy4 = chain.Count >= Gameplay_Constants.DESTROY4;
 
 			AddDestroyChain(chain);
 			ExecuteNearMarbleBeDestroyed(chain.ToArray());

@@ -299,7 +299,7 @@ public class Controller_StageResult : Controller
         {
             sc.ChangeScreen("SCR_MAINMENU", null);
             GameObject.Find("SCR_MAINMENU").GetComponent<Controller_MainMenu>().fromResult = true;
-            if (stage == 7 && map != 7)
+            if (stage == 7 && map != mapLimit)
             {
                 map += 1;
                 stage = 1;

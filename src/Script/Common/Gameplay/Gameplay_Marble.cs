@@ -322,7 +322,7 @@ public class Gameplay_Marble : MonoBehaviour
     }
 
     public bool IsIce() {
-        return _marble_Base.ID == 3 ;
+        return _marble_Base.ID == (int)Gameplay_Constants.EnemyType.ENEMY_ICE ;
     }
 
    public void SelectMarble() {
@@ -334,7 +334,7 @@ public class Gameplay_Marble : MonoBehaviour
        yield return new WaitForEndOfFrame();
        
        if (!_marble_Base.IsEnemy() && !_marble_Base.IsItem()) {
-           _marble_Base = MarbleFactory.CreateEnemy(this, _marble_Base.Color, 3);
+           _marble_Base = MarbleFactory.CreateEnemy(this, _marble_Base.Color, (int)Gameplay_Constants.EnemyType.ENEMY_ICE);
             if (this._marble_Base.GetSpritename() != String.Empty) {
                 enemySprite.spriteName = this._marble_Base.GetSpritename();
          
