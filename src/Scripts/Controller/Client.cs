@@ -89,7 +89,7 @@ public class Client : MonoBehaviour {
 		userinfoJson.AddField("version", ClientManagement.GetInstance().GetAppVersion());
 
 		for(int i=0;i<userinfoJson.keys.Count;i++){
-			json.AddField((string)userinfoJson.keys[i], userinfoJson[(string)userinfoJson.keys[i]].str);		
+			json.AddField(userinfoJson.keys[i], userinfoJson[userinfoJson.keys[i]].str);		
 		}       
 		msgSender("Login", string.Empty, json, callback);
 	}
@@ -328,10 +328,9 @@ public class Client : MonoBehaviour {
 				int count = 0;
 				foreach(string k in callbacks.Keys){
 					if(k.Contains(key)){
-						string tmp = k;
 						Regex rgx1 = new Regex(@"[\d]+");
 						int val;
-						if(int.TryParse(rgx1.Match(tmp).ToString(), out val)){		
+						if(int.TryParse(rgx1.Match(k).ToString(), out val)){		
 							count = Math.Max(count+1, val+1);
 						}
 						else{

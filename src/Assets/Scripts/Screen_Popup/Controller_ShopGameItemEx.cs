@@ -32,9 +32,9 @@ public class Controller_ShopGameItemEx : Controller
     {
         foreach (Transform child in grid.GetComponent<UIGrid>().GetChildList())
         {
-            if ((child).name == (itemPrefab).name)
+            if (child.name == itemPrefab.name)
             {
-                itemList.Add((child).gameObject);
+                itemList.Add(child.gameObject);
             }
         }
     }

@@ -18,7 +18,7 @@ public class Controller_Title : Controller
     private void SetOption()
     {
         if (PlayerPrefs.HasKey("language"))
-            ClientManagement.language = (Language_Const.Language) (int)Enum.Parse(typeof(Language_Const.Language), PlayerPrefs.GetString("language"));
+            ClientManagement.language = (Language_Const.Language)Enum.Parse(typeof(Language_Const.Language), PlayerPrefs.GetString("language"));
 
 		if (PlayerPrefs.HasKey("bgm"))
 		{

@@ -69,7 +69,7 @@ public class Gameplay_Score : MonoBehaviour {
         marbleNum = count;
         if (scoreTable.list.Count >= count && count != 0) {
 
-            JSONObject temp = (JSONObject)scoreTable.list[count-1];
+            JSONObject temp = scoreTable.list[count-1];
             float tmpScore = temp["total_point"].n;
             float tmpDmg = temp["point"].n;
             int tmpInteger = System.Convert.ToInt32(tmpScore);
